@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Tapjoy;
 
 public class GUIController : SingletonBehaviour<GUIController>
 {

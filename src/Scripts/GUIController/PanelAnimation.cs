@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PanelAnimation : MonoBehaviour
+{
+	public enum AnimationDirections
+	{
+		right, left, top, down
+	}
+
+	public AnimationDirections animationDirection;
+}

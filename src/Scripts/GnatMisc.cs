@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public static class GnatMisc
+{
+	public static Vector3 ProjectOntoPlane(Vector3 vector, Vector3 planeNormal)
+	{
+		Vector3 normal = planeNormal.normalized;
+		return vector - normal * Vector3.Dot(vector, normal);
+	}
+}
