@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
-// The player's and the engine's side of a run: one command a line, as GAPS of the README lists them.
+// The player's and the engine's side of a run: one command a line, as the README lists them.
 public static class Commands
 {
 	public static void Run(string line)

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class Everyplay
 {
-	private static bool paused;
+	public static bool recordingPaused { get; private set; }
 
 	public static bool IsSupported() { return true; }
 	public static bool IsRecordingSupported() { return true; }
@@ -12,6 +12,6 @@ public static class Everyplay
 	public static void Show() { Engine.Log("[Everyplay] replays shown"); }
 	public static void ShowSharingModal() { Engine.Log("[Everyplay] sharing of the last replay shown"); }
 
-	public static void PauseRecording() { paused = true; }
-	public static void ResumeRecording() { paused = false; }
+	public static void PauseRecording() { recordingPaused = true; }
+	public static void ResumeRecording() { recordingPaused = false; }
 }

@@ -7,8 +7,7 @@ using UnityEngine;
 public static class IAP
 {
 	public static bool paid;
-
-	private static List<string> owned = new List<string>();
+	public static readonly List<string> owned = new List<string>();
 
 	public static void purchaseConsumableProduct(string productId, Action<bool> completionHandler)
 	{

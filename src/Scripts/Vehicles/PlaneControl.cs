@@ -145,7 +145,7 @@ public class PlaneControl : BaseVehicle
 
             if (maxRangeBlocker != null && Vector3.Distance(transform.position, maxRangeBlocker.mapCenterOffset) > maxRangeBlocker.maxRange)
             {
-                fuel = Mathf.Clamp01(fuel - Time.deltaTime * 0.07f);
+                currentFuelTime = Mathf.Clamp(currentFuelTime - Time.deltaTime * 0.07f * fuelTime, 0, float.PositiveInfinity);
             }
 
 
