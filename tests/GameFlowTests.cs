@@ -94,11 +94,12 @@ public class GameFlowTests : GameTest
 		try
 		{
 			game.selectedMode = GameManager.GameModes.kids;
-			plane.fuelTime = 1;
 			Fly();
-			Run("collide Obstacle", "frames 60", "click UseContinue", "frames 20");
+			Run("collide Obstacle", "frames 10");
+			plane.fuelTime = 3;
+			Run("click UseContinue", "frames 60");
 			Assert.Equal(1, shown);
-			Run("frames 40");
+			Run("frames 60");
 			Assert.Equal(2, shown);
 		}
 		finally
