@@ -14,7 +14,9 @@ public class MenuTests : GameTest
 		Assert.True(gui.panelChooseMode.activeSelf);
 		Run("click EnterShop", "key escape");
 		Assert.True(gui.panelChooseMode.activeSelf);
-		Run("click EnterChooseRide", "key escape");
+		Run("key escape");
+		Assert.True(gui.panelChooseRide.activeSelf);
+		Run("key escape");
 		Assert.True(Engine.quit);
 	}
 
@@ -44,7 +46,7 @@ public class MenuTests : GameTest
 		Assert.True(gui.panelsHelp[2].activeSelf);
 		Run("click HelpNextPage", "click HelpNextPage");
 		Assert.True(gui.panelsHelp[1].activeSelf);
-		Run("click CloseHelp", "click Resume");
+		Run("click CloseHelp", "click EnterSettings", "key escape", "key escape");
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(gui.panelGame.activeSelf);
 	}

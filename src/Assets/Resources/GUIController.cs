@@ -73,6 +73,8 @@ public class GUIController : SingletonBehaviour<GUIController>
 
 	private VoidDelegate	backAction;
 
+	private VoidDelegate	menuBackAction;
+
 	private static int GoCount;
 
 	private bool adForContinue;
@@ -278,6 +280,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 		panelShop.SetActive(true);
 		AnimatePanel(panelShop);
 
+		menuBackAction = backAction;
 		backAction = LeaveShop;
 	}
 
@@ -286,6 +289,8 @@ public class GUIController : SingletonBehaviour<GUIController>
 		panelShop.SetActive(false);
 		currentMenu.SetActive(true);
 		AnimatePanel(currentMenu);
+
+		backAction = menuBackAction;
 	}
 
 	public void EnterSettings()
@@ -307,6 +312,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 		panelSettings.SetActive(true);
 		AnimatePanel(panelSettings);
 
+		menuBackAction = backAction;
 		backAction = LeaveSettings;
 	}
 
@@ -315,6 +321,8 @@ public class GUIController : SingletonBehaviour<GUIController>
 		DisableAll();
 		currentMenu.SetActive(true);
 		AnimatePanel(currentMenu);
+
+		backAction = menuBackAction;
 	}
 
 	public void EnterLevels()
