@@ -116,7 +116,7 @@ public class GUIController : SingletonBehaviour<GUIController>
 
 		foreach (Transform t in levelGrid)
 		{
-			Level l = new GUIController.Level();
+			Level l = new Level();
 			l.parent = t.gameObject;
 			l.score = t.GetChild(1).FindChild("Label - score").GetComponent<UILabel>();
 			l.lockSprite = t.GetChild(1).FindChild("Lock").gameObject;
@@ -658,9 +658,9 @@ public class GUIController : SingletonBehaviour<GUIController>
 			{
 				currentMenu = panelSummary;
 				summaryScore.text = SingletonBehaviour<GameManager>.instance.levelScores[SingletonBehaviour<GameManager>.instance.selectedCar][SingletonBehaviour<GameManager>.instance.currentLevel].ToString();
-				summaryBestTime.text = TimeSpan.FromSeconds((double)SingletonBehaviour<GameManager>.instance.levelTimes[SingletonBehaviour<GameManager>.instance.selectedCar][SingletonBehaviour<GameManager>.instance.currentLevel]).Minutes.ToString("00") + ":" + TimeSpan.FromSeconds((double)SingletonBehaviour<GameManager>.instance.levelTimes[SingletonBehaviour<GameManager>.instance.selectedCar][SingletonBehaviour<GameManager>.instance.currentLevel]).Seconds.ToString("00");
-				summaryTime.text = TimeSpan.FromSeconds((double)timer.guiTime).Minutes.ToString("00") + ":" + TimeSpan.FromSeconds((double)timer.guiTime).Seconds.ToString("00");
-				summaryTargetTime.text = TimeSpan.FromSeconds((double)SingletonBehaviour<GameManager>.instance.targetTimes[SingletonBehaviour<GameManager>.instance.currentLevel]).Minutes.ToString("00") + ":" + TimeSpan.FromSeconds((double)SingletonBehaviour<GameManager>.instance.targetTimes[SingletonBehaviour<GameManager>.instance.currentLevel]).Seconds.ToString("00");
+				summaryBestTime.text = TimeSpan.FromSeconds(SingletonBehaviour<GameManager>.instance.levelTimes[SingletonBehaviour<GameManager>.instance.selectedCar][SingletonBehaviour<GameManager>.instance.currentLevel]).Minutes.ToString("00") + ":" + TimeSpan.FromSeconds(SingletonBehaviour<GameManager>.instance.levelTimes[SingletonBehaviour<GameManager>.instance.selectedCar][SingletonBehaviour<GameManager>.instance.currentLevel]).Seconds.ToString("00");
+				summaryTime.text = TimeSpan.FromSeconds(timer.guiTime).Minutes.ToString("00") + ":" + TimeSpan.FromSeconds(timer.guiTime).Seconds.ToString("00");
+				summaryTargetTime.text = TimeSpan.FromSeconds(SingletonBehaviour<GameManager>.instance.targetTimes[SingletonBehaviour<GameManager>.instance.currentLevel]).Minutes.ToString("00") + ":" + TimeSpan.FromSeconds(SingletonBehaviour<GameManager>.instance.targetTimes[SingletonBehaviour<GameManager>.instance.currentLevel]).Seconds.ToString("00");
 				summaryLevel.text = "MISSION " + (SingletonBehaviour<GameManager>.instance.currentLevel + 1);
 
 				foreach (UISprite s in summaryStars)
@@ -679,8 +679,8 @@ public class GUIController : SingletonBehaviour<GUIController>
 			else
 			{
 				currentMenu = panelSummaryFailed;
-				summaryFailedBestTime.text = TimeSpan.FromSeconds((double)SingletonBehaviour<GameManager>.instance.levelTimes[SingletonBehaviour<GameManager>.instance.selectedCar][SingletonBehaviour<GameManager>.instance.currentLevel]).Minutes.ToString("00") + ":" + TimeSpan.FromSeconds((double)SingletonBehaviour<GameManager>.instance.levelTimes[SingletonBehaviour<GameManager>.instance.selectedCar][SingletonBehaviour<GameManager>.instance.currentLevel]).Seconds.ToString("00");
-				summaryFailedTargetTime.text = TimeSpan.FromSeconds((double)SingletonBehaviour<GameManager>.instance.targetTimes[SingletonBehaviour<GameManager>.instance.currentLevel]).Minutes.ToString("00") + ":" + TimeSpan.FromSeconds((double)SingletonBehaviour<GameManager>.instance.targetTimes[SingletonBehaviour<GameManager>.instance.currentLevel]).Seconds.ToString("00");
+				summaryFailedBestTime.text = TimeSpan.FromSeconds(SingletonBehaviour<GameManager>.instance.levelTimes[SingletonBehaviour<GameManager>.instance.selectedCar][SingletonBehaviour<GameManager>.instance.currentLevel]).Minutes.ToString("00") + ":" + TimeSpan.FromSeconds(SingletonBehaviour<GameManager>.instance.levelTimes[SingletonBehaviour<GameManager>.instance.selectedCar][SingletonBehaviour<GameManager>.instance.currentLevel]).Seconds.ToString("00");
+				summaryFailedTargetTime.text = TimeSpan.FromSeconds(SingletonBehaviour<GameManager>.instance.targetTimes[SingletonBehaviour<GameManager>.instance.currentLevel]).Minutes.ToString("00") + ":" + TimeSpan.FromSeconds(SingletonBehaviour<GameManager>.instance.targetTimes[SingletonBehaviour<GameManager>.instance.currentLevel]).Seconds.ToString("00");
 				summaryFailedLevel.text = "MISSION " + (SingletonBehaviour<GameManager>.instance.currentLevel + 1);
 				panelSummaryFailed.SetActive(true);
 				AnimatePanel(panelSummaryFailed);
