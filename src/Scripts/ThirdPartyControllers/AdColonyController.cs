@@ -4,8 +4,6 @@ public class AdColonyController : MonoBehaviour
 {
 	public static AdColonyController instance;
 
-	static AdColony.AdAvailabilityChangeDelegate cv;
-
 
 	void Awake()
 	{
